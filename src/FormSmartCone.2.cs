@@ -16,7 +16,7 @@ namespace MeterSizingProgram
             double componentsVoulumeSum=0;
             switch (method)
             {
-                case AGA8.Method.DETAIL:
+                case AGA8.Method.D_CHARACTERISATION:
                     {
                         if (!ValidateUserPercentage(textBoxMethane, 0, 100, showErrorMessage, "Methane"))
                             return false;
@@ -110,7 +110,7 @@ namespace MeterSizingProgram
                         break;
                     }
                 // The gross methods check only their diluent fields. No sum is checked for them.
-                case AGA8.Method.GROSS1:
+                case AGA8.Method.G1_CHARACTERISATION:
                     {
                         if (!ValidateUserPercentage(textBoxG1Hydrogen, 0, 100, showErrorMessage, "Hydrogen"))
                             return false;
@@ -120,7 +120,7 @@ namespace MeterSizingProgram
                             return false;
                         break;
                     }
-                case AGA8.Method.GROSS2:
+                case AGA8.Method.G2_CHARACTERISATION:
                     {
                         if (!ValidateUserPercentage(textBoxG2Nitrogen, 0, 100, showErrorMessage, "Nitrogen"))
                             return false;
@@ -148,7 +148,7 @@ namespace MeterSizingProgram
             // Only one meter menu item is checked at a time. Its click handler is called directly
             // with a dummy sender and null event args, so the handler must not use either
             // argument. If Meter matches none of the four types, no handler runs.
-            if (UserData.Meter == MeterType.CONE)
+            if (UserData.Meter == MeterType.SMART_CONE)
             {
                 SmartConeToolStripMenuItem.Checked = true; 
                 VenturiToolStripMenuItem.Checked = false;
@@ -286,6 +286,7 @@ namespace MeterSizingProgram
             txtBasePreasure.Text = Convert.ToString(UserData.Pb);
             txtBaseTemperature.Text = Convert.ToString(UserData.Tb);
             txtSpecificGravity.Text = Convert.ToString(UserData.Gas_SG);
+            txtIsentropicExponent.Text = Convert.ToString(UserData.k);
 
             txtViscosity.Text = Convert.ToString(UserData.u);
             txtAtmosphericPreassure.Text = Convert.ToString(UserData.atmP);
@@ -358,7 +359,7 @@ namespace MeterSizingProgram
                 // rather than only changing the form.
                 case (int)Fluidstates.AIR:
                     {
-                        UserData.AGA8_method = (int)AGA8.Method.DETAIL;
+                        UserData.AGA8_method = (int)AGA8.Method.D_CHARACTERISATION;
                         break;
                     }
                 case (int)Fluidstates.GAS:
@@ -370,7 +371,7 @@ namespace MeterSizingProgram
                         tabFluids.SelectedIndex = UserData.AGA8_method - 0;
                         switch (UserData.AGA8_method)
                         {
-                            case 0://AGA8.Method.DETAIL
+                            case 0://AGA8.Method.D_CHARACTERISATION
                                 {
                                     // The gas_components indices are fixed positions shared with
                                     // the GROSS cases: 1 is nitrogen, 2 is carbon dioxide, 7 is
@@ -408,7 +409,7 @@ namespace MeterSizingProgram
                                     textBoxG2CO.Text = "0";
                                     break;
                                 }
-                            case 1://AGA8.Method.GROSS1
+                            case 1://AGA8.Method.G1_CHARACTERISATION
                                 {
                                     textBoxMethane.Text = "0";
                                     textBoxNitrogen.Text = "0";
@@ -488,11 +489,15 @@ namespace MeterSizingProgram
                     }
                 case (int)Fluidstates.STEAM:
                     {
-                        UserData.AGA8_method = (int)AGA8.Method.DETAIL;
+                        UserData.AGA8_method = (int)AGA8.Method.D_CHARACTERISATION;
                         break;
                     }
                 case (int)Fluidstates.LIQUID:
                     {
+                        txtFlowDensityOverrideLiquid.Text = Convert.ToString(UserData.FlowDensityOverride);
+                        txtBaseDensityOverrideLiquid.Text = Convert.ToString(UserData.BaseDensityOverride);
+                        cmbFlowDensityOverrideUnitsLiquid.SelectedIndex = (int)UserData.FlowDensityOverrideUnits;
+                        cmbBaseDensityOverrideUnitsLiquid.SelectedIndex = (int)UserData.BaseDensityOverrideUnits;
                         break;
                     }
                 case (int)Fluidstates.STEAM_HP:

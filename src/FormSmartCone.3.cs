@@ -702,6 +702,7 @@ namespace MeterSizingProgram
                     // the update is accepted.
                     if (!ValidateUserPercentage(txtSteamQ, 0.0, 100.0, true, "Steam Quality"))
                         return false;
+                    UserData.SteamQuality = Convert.ToDouble(txtSteamQ.Text);
                     break;
             }
             return true;

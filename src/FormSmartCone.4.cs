@@ -555,6 +555,89 @@ namespace MeterSizingProgram
 			}
 		}
 
+		private void SmartConeToolStripMenuItem_Click(object sender, EventArgs e)
+		{
+			SelectMeter(SmartConeToolStripMenuItem, panelSmartCone, "SmartCone Information");
+		}
+
+		private void VenturiToolStripMenuItem_Click(object sender, EventArgs e)
+		{
+			SelectMeter(VenturiToolStripMenuItem, panelVenturi, "Venturi Information");
+		}
+
+		private void orificeToolStripMenuItem_Click(object sender, EventArgs e)
+		{
+			SelectMeter(orificeToolStripMenuItem, panelOriffice, "Orifice Information");
+		}
+
+		private void pitotTubeToolStripMenuItem_Click(object sender, EventArgs e)
+		{
+			SelectMeter(pitotTubeToolStripMenuItem, panelPitot, "Pitot Tube Information");
+		}
+
+		/// <summary>
+		/// Checks the item and shows its panel only. Moving between the cone and the other meters
+		/// keeps each family's discharge coefficient and linearization apart.
+		/// </summary>
+		private void SelectMeter(ToolStripMenuItem item, Panel panel, string title)
+		{
+			bool wasCone = SmartConeToolStripMenuItem.Checked;
+			bool toCone = item == SmartConeToolStripMenuItem;
+			if (wasCone != toCone)
+			{
+				if (wasCone)
+				{
+					DischargeSmartCone = txtDischargeCoeff.Text;
+					LinarizationSmartCone = chkCdLinarization.Checked;
+				}
+				else
+				{
+					DischargeVenturi = txtDischargeCoeff.Text;
+					LinarizationVenturi = chkCdLinarization.Checked;
+				}
+				txtDischargeCoeff.Text = toCone ? DischargeSmartCone : DischargeVenturi;
+				chkCdLinarization.Checked = toCone ? LinarizationSmartCone : LinarizationVenturi;
+			}
+			foreach (ToolStripMenuItem meter in new[] { SmartConeToolStripMenuItem, VenturiToolStripMenuItem, orificeToolStripMenuItem, pitotTubeToolStripMenuItem })
+				meter.Checked = meter == item;
+			foreach (Panel meterPanel in new[] { panelSmartCone, panelVenturi, panelOriffice, panelPitot })
+				meterPanel.Visible = meterPanel == panel;
+			SmartConeInformationGroupBox.Text = title;
+			cmbFluid_SelectedIndexChanged(null, null);
+		}
+
+		/// <summary>
+		/// Enables the inputs that the chosen fluid uses. The pitot tube takes no isentropic
+		/// exponent.
+		/// </summary>
+		private void cmbFluid_SelectedIndexChanged(object sender, EventArgs e)
+		{
+			int fluid = cmbFluidType.SelectedIndex;
+			UpdateFluidTypeTabs();
+			txtHeatValue.Enabled = cmbHeatValUnits.Enabled = fluid == (int)Fluidstates.GAS;
+			txtSteamQ.Enabled = fluid == (int)Fluidstates.STEAM;
+			bool liquid = fluid == (int)Fluidstates.LIQUID;
+			txtFlowDensityOverrideLiquid.Enabled = cmbFlowDensityOverrideUnitsLiquid.Enabled = liquid;
+			txtBaseDensityOverrideLiquid.Enabled = cmbBaseDensityOverrideUnitsLiquid.Enabled = liquid;
+			chkFlowDensityOverrideEnable.Enabled = txtFlowDensityOverride.Enabled = cmbFlowDensityOverrideUnits.Enabled = !liquid;
+			chkBaseDensityOverrideEnable.Enabled = txtBaseDensityOverride.Enabled = cmbBaseDensityOverrideUnits.Enabled = !liquid;
+			txtIsentropicExponent.Enabled = !liquid && !pitotTubeToolStripMenuItem.Checked;
+		}
+
+		/// <summary>
+		/// The AGA8 composition tabs are only for natural gas by composition.
+		/// </summary>
+		private void UpdateFluidTypeTabs()
+		{
+			tabFluids.Visible = cmbFluidType.SelectedIndex == (int)Fluidstates.GAS;
+		}
+
+		private void chkDischardeCoeffLinarization_CheckedChanged(object sender, EventArgs e)
+		{
+			txtDischargeCoeff.Enabled = !chkCdLinarization.Checked;
+			dataMeterParams.Visible = chkCdLinarization.Checked;
+		}
+
 		private void txtFlowDensityOverride_TextChanged(object sender, EventArgs e)
 		{
 			bool isEnabled = chkFlowDensityOverrideEnable.Checked;

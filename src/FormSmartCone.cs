@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Xml.Serialization;
@@ -54,6 +55,17 @@ namespace MeterSizingProgram
         double venturiBoreIDInch = .652;
         double venturiBRefTempF = 68;
         int venturiBRefTempPreviousIndex = 2;
+        int pitotPipeIDPreviousIndex = 0;
+        int orificePipeIDPreviousIndex = 0;
+        int previousFlowDensityOverrideLiquidIndex = 1;
+        int previousBaseDensityOverrideLiquidIndex = 1;
+
+        bool opened;
+        bool checkOpenedFlowing;
+        bool checkOpenedBase;
+        bool CalculationExecuted;
+        bool LinarizationSmartCone;
+        bool LinarizationVenturi;
 
         bool convert = true;
         /// <summary>
@@ -66,6 +78,8 @@ namespace MeterSizingProgram
         /// </summary>
         string DischargeSmartCone = "0.8166";
         string DischargeVenturi = "0.8166";
+
+        public enum RangeType { ABSOLUTE, POSITIVE, LOW_RANGE, HIGH_RANGE, FULL_RANGE, FULL_RANGE_2, FULL_RANGE_3, LOW_RANGE_OR_ZERO, HIGH_RANGE_OR_ZERO, FULL_RANGE_OR_ZERO }
 
         public FormSmartCone()
         {
@@ -575,6 +589,117 @@ namespace MeterSizingProgram
 
 
         /// <summary>
+        /// Validates the form, picks the fluid object by the fluid index, hands it UserData and
+        /// runs the calculation.
+        /// </summary>
+        private void DoCalculations()
+        {
+            CalculationExecuted = false;
+            if (!UpdateUserData())
+                return;
+            switch (cmbFluidType.SelectedIndex)
+            {
+                case 0: CurrentFluid = naturalGasTypical; break;
+                case 1: CurrentFluid = naturalGasAGA8; break;
+                case 2: CurrentFluid = typicalAir; break;
+                case 3: CurrentFluid = steam; break;
+                default: CurrentFluid = liquid; break;
+            }
+            CurrentFluid.UserData = UserData;
+            CalculationExecuted = Calculate_TypicalGas();
+        }
+
+        private void buttonCalculate_Click(object sender, EventArgs e)
+        {
+            DoCalculations();
+        }
+
+        private void UpdateFlowResults(DataTable table)
+        {
+            dataGridViewDifferenialPressureTypicalGas.DataSource = table;
+        }
+
+        private void buttonReport_Click(object sender, EventArgs e)
+        {
+            if (!CalculationExecuted)
+            {
+                MessageBox.Show("Please calculate first.", "Report", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                return;
+            }
+            using (FormReport report = new FormReport(CurrentFluid, GetCustomerInfo(), (Units.DPUnits)cmbDPUnits.SelectedIndex, (Units.FlowrateUnits)cmbFlowRateUnits.SelectedIndex))
+            {
+                report.ShowDialog(this);
+            }
+        }
+
+        private void buttonNew_Click(object sender, EventArgs e)
+        {
+            setDefault();
+        }
+
+        private void timer1_Tick(object sender, EventArgs e)
+        {
+            timer1.Enabled = false;
+            Splash.Close();
+            this.Show();
+        }
+
+        private void textBoxAGA8Detail_TextChanged(object sender, EventArgs e)
+        {
+            if (checkComponentsAGA8DetailTextBoxes())
+                textBoxVolumeSumAGA8Detail.Text = Convert.ToString(getVoulumeSumAGA8Detail());
+            else
+                textBoxVolumeSumAGA8Detail.Text = "######";
+        }
+
+        /// <summary>
+        /// Reads the Re/Cd grid into Re_array and Cd_array, zero-filling the rest. A Reynolds
+        /// threshold of 0 or an empty one ends the table; the thresholds must rise row by row and
+        /// at least one pair is needed.
+        /// </summary>
+        private bool ReadAndValidateLinarisationCdValues(bool showErrorMessage)
+        {
+            Array.Clear(UserData.Re_array, 0, 10);
+            Array.Clear(UserData.Cd_array, 0, 10);
+            double previousRe = 0;
+            for (int i = 0; i < dataMeterParams.RowCount && i < 10; i++)
+            {
+                DataGridViewRow row = dataMeterParams.Rows[i];
+                if (string.IsNullOrEmpty(Convert.ToString(row.Cells["ReynoldsThreshold"].Value)))
+                    break;
+                if (!ValidateUserEntry(dataMeterParams, row.Cells["ReynoldsThreshold"], showErrorMessage, "Reynolds Threshold #" + (i + 1), ref UserData.Re_array[i], RangeType.LOW_RANGE_OR_ZERO, previousRe, 0))
+                    return false;
+                if (UserData.Re_array[i] == 0)
+                    break;
+                if (!ValidateUserEntry(dataMeterParams, row.Cells["DischargeCoefficient"], showErrorMessage, "Discharge Coefficient #" + (i + 1), ref UserData.Cd_array[i], RangeType.FULL_RANGE_OR_ZERO, 0.0, 1.1))
+                    return false;
+                previousRe = UserData.Re_array[i];
+            }
+            if (UserData.Re_array[0] == 0)
+            {
+                if (showErrorMessage)
+                    MessageBox.Show("Please enter at least one Reynolds threshold and discharge coefficient.", "ERROR", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return false;
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Filling the last row of the Re/Cd grid adds the next one, 10 rows at most.
+        /// </summary>
+        private void dataMeterParams_CellEndEdit(object sender, DataGridViewCellEventArgs e)
+        {
+            DataGridViewRow row = dataMeterParams.Rows[e.RowIndex];
+            if (e.RowIndex == dataMeterParams.RowCount - 1 && dataMeterParams.RowCount < 10
+                && !string.IsNullOrEmpty(Convert.ToString(row.Cells["ReynoldsThreshold"].Value))
+                && !string.IsNullOrEmpty(Convert.ToString(row.Cells["DischargeCoefficient"].Value)))
+            {
+                dataMeterParams.RowCount++;
+                dataMeterParams.Rows[dataMeterParams.RowCount - 1].Cells["Number"].Value = "#" + dataMeterParams.RowCount;
+            }
+        }
+
+        /// <summary>
         /// The Components argument is not read here. The calculation uses the state already held in
         /// CurrentFluid.
         /// </summary>
@@ -634,7 +759,7 @@ namespace MeterSizingProgram
               }
             else
             {
-                MessageBox.Show(naturalGasTypical.failMessage);
+                MessageBox.Show(CurrentFluid.failMessage);
                 return false;
             }
 

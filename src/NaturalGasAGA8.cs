@@ -16,6 +16,27 @@ namespace MeterSizingProgram
             fluid_type = fluid.NATURAL_GAS_COMPOSITION;
         }
 
+        /// <summary>
+        /// The Detail method on the entered composition, or a Gross method on the heating value,
+        /// the specific gravity and the entered diluents.
+        /// </summary>
+        protected override bool GasDensity(double P, double T, out double rho, out double Z)
+        {
+            if (UserData.AGA8_method == (int)AGA8.Method.D_CHARACTERISATION)
+                return base.GasDensity(P, T, out rho, out Z);
+            double[] x = UserData.gas_components;
+            double xN2 = x[(int)AGA8.Component.NITROGEN] / 100.0, xCO2 = x[(int)AGA8.Component.CARBON_DIOXIDE] / 100.0;
+            double xH2 = x[(int)AGA8.Component.HYDROGEN] / 100.0, xCO = x[(int)AGA8.Component.CARBON_MONOXIDE] / 100.0;
+            double D;
+            bool solved;
+            if (UserData.AGA8_method == (int)AGA8.Method.G1_CHARACTERISATION)
+                solved = AGA8.GrossMethod1(Units.ConvertHeatValue(UserData.Hu, UserData.Hu_unit, Units.HeatValUnits.MJ_M3), UserData.Gas_SG, xCO2, xH2, xCO, T, P, out D, out Z, out MW_gas, out failMessage);
+            else
+                solved = AGA8.GrossMethod2(UserData.Gas_SG, xN2, xCO2, xH2, xCO, T, P, out D, out Z, out MW_gas, out failMessage);
+            rho = D * MW_gas;
+            return solved;
+        }
+
         public override DataTable FlowingFluidTable()
         {
             // A new DataSetFluid per call, so the returned table always starts empty and row

@@ -1,0 +1,11 @@
+namespace MeterSizingProgram
+{
+    public class Customer
+    {
+        public string CustomerName = "";
+        public string Location = "";
+        public string TagNumber = "";
+        public string Date = "";
+        public string Meter = "";
+    }
+}
