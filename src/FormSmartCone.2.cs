@@ -371,7 +371,7 @@ namespace MeterSizingProgram
                         tabFluids.SelectedIndex = UserData.AGA8_method - 0;
                         switch (UserData.AGA8_method)
                         {
-                            case 0://AGA8.Method.D_CHARACTERISATION
+                            case 0://AGA8.Method.DETAIL
                                 {
                                     // The gas_components indices are fixed positions shared with
                                     // the GROSS cases: 1 is nitrogen, 2 is carbon dioxide, 7 is
@@ -409,7 +409,7 @@ namespace MeterSizingProgram
                                     textBoxG2CO.Text = "0";
                                     break;
                                 }
-                            case 1://AGA8.Method.G1_CHARACTERISATION
+                            case 1://AGA8.Method.GROSS1
                                 {
                                     textBoxMethane.Text = "0";
                                     textBoxNitrogen.Text = "0";

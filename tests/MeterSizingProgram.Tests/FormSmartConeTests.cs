@@ -36,7 +36,7 @@ namespace MeterSizingProgram.Tests
                 double D, Z;
                 string error;
                 // 1500 psig with 14.696 psia of atmosphere, at 70 °F.
-                Assert.True(AGA8.DetailDensity(x, 294.2611, 1514.696 * 6.894757, out D, out Z, out error));
+                Assert.True(AGA8.DetailDensity(x, (70 + 459.67) / 1.8, 1514.696 * 6.894757, out D, out Z, out error));
                 double expected = D * AGA8.MolarMass(x) / Units.KG_M3_PER_LB_FT3;
                 Assert.Equal(expected, Number(form, "txtFlowingDensity"), 4);
                 Assert.Equal(Z, Number(form, "txtFlowingCompressibility"), 6);
@@ -48,6 +48,27 @@ namespace MeterSizingProgram.Tests
                 Assert.Equal("100 %", results.Rows[0][10]);
                 double flow50 = double.Parse((string)results.Rows[2][5]), flow100 = double.Parse((string)results.Rows[2][10]);
                 Assert.InRange(flow100 / flow50, 1.40, 1.4142);
+            }
+        }
+
+        [Fact]
+        public void CalculateAirUsesDryAirWhateverTheComposition()
+        {
+            using (FormSmartCone form = Start())
+            {
+                Index(form, "cmbFluidType", 1);
+                Text(form, "textBoxMethane", "80");
+                Text(form, "textBoxEthane", "14");
+                Index(form, "cmbFluidType", 2);
+                Assert.Empty(Calculate(form));
+                double[] x = new double[21];
+                x[(int)AGA8.Component.NITROGEN] = 0.78084; x[(int)AGA8.Component.OXIGEN] = 0.20946;
+                x[(int)AGA8.Component.ARGON] = 0.00934; x[(int)AGA8.Component.CARBON_DIOXIDE] = 0.00036;
+                double D, Z;
+                string error;
+                Assert.True(AGA8.DetailDensity(x, (70 + 459.67) / 1.8, 1514.696 * 6.894757, out D, out Z, out error));
+                Assert.Equal(D * AGA8.MolarMass(x) / Units.KG_M3_PER_LB_FT3, Number(form, "txtFlowingDensity"), 5);
+                Assert.Equal(Z, Number(form, "txtFlowingCompressibility"), 6);
             }
         }
 

@@ -1,5 +1,3 @@
-using System.Data;
-using System.Linq;
 using System.Windows.Forms;
 using Xunit;
 using static MeterSizingProgram.Tests.FormDriver;
@@ -57,21 +55,26 @@ namespace MeterSizingProgram.Tests
         }
 
         [Fact]
-        public void ReportShowsSteam()
+        public void ReportShowsAirSteamAndLiquid()
         {
             using (FormSmartCone form = Start())
             {
-                Index(form, "cmbFluidType", 3);
                 Text(form, "txtFlowingPressure", "150");
                 Text(form, "txtFlowingTemperature", "370");
-                Assert.Empty(Calculate(form));
-                string shown;
-                FormReport report = OpenReport(form, out shown);
-                Assert.Equal("Report: Saturated Steam", report.Text);
-                Assert.Contains("Steam Quality", shown);
-                DataTable flowingFluid = Get<DataSetFluid>(report, "DataSetFluid").FlowingFluid;
-                Assert.Contains(flowingFluid.Rows.Cast<DataRow>(), row => (string)row[1] == "Steam Quality");
-                Assert.Empty(Get<DataSetFluid>(report, "DataSetFluid").GasComponentsAGA8Detail.Rows);
+                string[] titles = { "Report: Air", "Report: Saturated Steam", "Report: Liquid" };
+                for (int fluid = 2; fluid <= 4; fluid++)
+                {
+                    Index(form, "cmbFluidType", fluid);
+                    if (fluid == 4) Text(form, "txtFlowingTemperature", "70");
+                    Assert.Empty(Calculate(form));
+                    string shown;
+                    FormReport report = OpenReport(form, out shown);
+                    Assert.Equal(titles[fluid - 2], report.Text);
+                    Assert.Contains("Meter Sizing Report", shown);
+                    Assert.Contains("Flowing Density", shown);
+                    Assert.Equal(fluid == 3, shown.Contains("Steam Quality"));
+                    Assert.Empty(Get<DataSetFluid>(report, "DataSetFluid").GasComponentsAGA8Detail.Rows);
+                }
             }
         }
 
