@@ -7,6 +7,19 @@ namespace MeterSizingProgram.Tests
 {
     public class FormSmartConeTests
     {
+        /// <summary>
+        /// The flowing density and compressibility shown are AGA8 Detail's for x at the default
+        /// 1500 psig (with 14.696 psia of atmosphere) and 70 °F.
+        /// </summary>
+        static void AssertShowsDetail(Form form, double[] x)
+        {
+            double D, Z;
+            string error;
+            Assert.True(AGA8.DetailDensity(x, (70 + 459.67) / 1.8, 1514.696 * 6.894757, out D, out Z, out error));
+            Assert.Equal(D * AGA8.MolarMass(x) / Units.KG_M3_PER_LB_FT3, Number(form, "txtFlowingDensity"), 5);
+            Assert.Equal(Z, Number(form, "txtFlowingCompressibility"), 6);
+        }
+
         [Fact]
         public void StartShowsTheMainWindowWithItsDefaults()
         {
@@ -33,13 +46,7 @@ namespace MeterSizingProgram.Tests
                 x[(int)AGA8.Component.METHANE] = 0.90; x[(int)AGA8.Component.NITROGEN] = 0.03;
                 x[(int)AGA8.Component.CARBON_DIOXIDE] = 0.01; x[(int)AGA8.Component.ETHANE] = 0.04;
                 x[(int)AGA8.Component.PROPANE] = 0.01; x[(int)AGA8.Component.I_BUTANE] = 0.005; x[(int)AGA8.Component.N_BUTANE] = 0.005;
-                double D, Z;
-                string error;
-                // 1500 psig with 14.696 psia of atmosphere, at 70 °F.
-                Assert.True(AGA8.DetailDensity(x, (70 + 459.67) / 1.8, 1514.696 * 6.894757, out D, out Z, out error));
-                double expected = D * AGA8.MolarMass(x) / Units.KG_M3_PER_LB_FT3;
-                Assert.Equal(expected, Number(form, "txtFlowingDensity"), 4);
-                Assert.Equal(Z, Number(form, "txtFlowingCompressibility"), 6);
+                AssertShowsDetail(form, x);
                 Assert.InRange(Number(form, "txtBaseDensity"), 0.04, 0.05);
 
                 DataTable results = (DataTable)Get<DataGridView>(form, "dataGridViewDifferenialPressureTypicalGas").DataSource;
@@ -64,11 +71,7 @@ namespace MeterSizingProgram.Tests
                 double[] x = new double[21];
                 x[(int)AGA8.Component.NITROGEN] = 0.78084; x[(int)AGA8.Component.OXIGEN] = 0.20946;
                 x[(int)AGA8.Component.ARGON] = 0.00934; x[(int)AGA8.Component.CARBON_DIOXIDE] = 0.00036;
-                double D, Z;
-                string error;
-                Assert.True(AGA8.DetailDensity(x, (70 + 459.67) / 1.8, 1514.696 * 6.894757, out D, out Z, out error));
-                Assert.Equal(D * AGA8.MolarMass(x) / Units.KG_M3_PER_LB_FT3, Number(form, "txtFlowingDensity"), 5);
-                Assert.Equal(Z, Number(form, "txtFlowingCompressibility"), 6);
+                AssertShowsDetail(form, x);
             }
         }
 
