@@ -19,9 +19,7 @@ namespace Microsoft.Reporting.WinForms
 {
     public enum ZoomMode
     {
-        FullPage,
-        PageWidth,
-        Percent
+        PageWidth
     }
 
     public class ReportDataSource
@@ -120,7 +118,7 @@ namespace Microsoft.Reporting.WinForms
             }
             if (stream == null)
             {
-                ShowError("The report definition for report '" + name + "' has not been specified.");
+                ShowError("no report definition named '" + name + "' is embedded.");
                 return;
             }
 
@@ -143,7 +141,7 @@ namespace Microsoft.Reporting.WinForms
                 ReportDataSource source = LocalReport.DataSources.FirstOrDefault(s => s.Name == dataSetName);
                 if (source == null)
                 {
-                    ShowError("A data source instance has not been supplied for the data source '" + dataSetName + "'.");
+                    ShowError("no data source named '" + dataSetName + "' was given.");
                     return;
                 }
 
@@ -175,7 +173,7 @@ namespace Microsoft.Reporting.WinForms
 
         private void ShowError(string message)
         {
-            textBox.Text = "An error occurred during local report processing.\r\n" + message;
+            textBox.Text = "The report cannot be shown: " + message;
         }
     }
 }
