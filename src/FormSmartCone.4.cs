@@ -313,6 +313,49 @@ namespace MeterSizingProgram
 		}
 
 		/// <summary>
+		/// The atmospheric and base pressures are absolute. The shown value is turned into psia
+		/// through the previous unit, then written out in the new unit with its own decimal places
+		/// (MPa 6, psia 3, bar 5, kgf/cm² 5). Returns the value in psia.
+		/// </summary>
+		private double ConvertAbsolutePressure(TextBox box, int previousIndex, int newIndex)
+		{
+			double psia = Units.ConvertPressure(double.Parse(box.Text), (Units.PressureUnits)previousIndex, Units.PressureUnits.PSIA, 0.0);
+			box.Text = Math.Round(Units.ConvertPressure(psia, Units.PressureUnits.PSIA, (Units.PressureUnits)newIndex, 0.0), new[] { 6, 3, 5, 5 }[newIndex]).ToString();
+			return psia;
+		}
+
+		private void cmbAtmUnits_SelectedIndexChanged(object sender, EventArgs e)
+		{
+			if (convert)
+			{
+				atmosphericPressurePSI = ConvertAbsolutePressure(txtAtmosphericPreassure, atmosphericPressurePreviousIndex, cmbAtmUnits.SelectedIndex);
+			}
+			atmosphericPressurePreviousIndex = cmbAtmUnits.SelectedIndex;
+		}
+
+		private void cmbBasePressureUnits_SelectedIndexChanged(object sender, EventArgs e)
+		{
+			if (convert)
+			{
+				basePressurePSIA = ConvertAbsolutePressure(txtBasePreasure, basePressurePreviousIndex, cmbBasePressureUnits.SelectedIndex);
+			}
+			basePressurePreviousIndex = cmbBasePressureUnits.SelectedIndex;
+		}
+
+		/// <summary>
+		/// Max. DP is kept in inches of water. Decimal places: inH2O 3, kPa 4, mbar 3.
+		/// </summary>
+		private void cmbDPUnits_SelectedIndexChanged(object sender, EventArgs e)
+		{
+			if (convert)
+			{
+				maxDPinch = Units.ConvertDP(double.Parse(txtMaxDP.Text), (Units.DPUnits)maxDPPreviousIndex, Units.DPUnits.IN_H2O);
+				txtMaxDP.Text = Math.Round(Units.ConvertDP(maxDPinch, Units.DPUnits.IN_H2O, (Units.DPUnits)cmbDPUnits.SelectedIndex), new[] { 3, 4, 3 }[cmbDPUnits.SelectedIndex]).ToString();
+			}
+			maxDPPreviousIndex = cmbDPUnits.SelectedIndex;
+		}
+
+		/// <summary>
 		/// Temperature handlers turn the shown value into degrees F using the previous unit, then
 		/// write it out in the new unit. The same index mapping is used in every handler: 0 scales
 		/// by 9/5 and adds 32, 1 subtracts 459.67, 2 is already F, and 3 scales by 9/5 and then
@@ -479,6 +522,24 @@ namespace MeterSizingProgram
 				}
 			}
 			viscosityPreviousIndex = cmbViscosityUnits.SelectedIndex;
+		}
+
+		/// <summary>
+		/// The pipe and bore IDs share the length unit and are kept in inches, with index 1
+		/// dividing by 25.4.
+		/// </summary>
+		private void cmbVenturiLengthUnits_SelectedIndexChanged(object sender, EventArgs e)
+		{
+			if (convert)
+			{
+				double previousPerInch = venturiPipeIDPreviousIndex == 1 ? 25.4 : 1.0;
+				double perInch = cmbVenturiLengthUnits.SelectedIndex == 1 ? 25.4 : 1.0;
+				venturiPipeIDInch = double.Parse(txtVenturiPipeID.Text) / previousPerInch;
+				venturiBoreIDInch = double.Parse(txtVenturiBoreID.Text) / previousPerInch;
+				txtVenturiPipeID.Text = Math.Round(venturiPipeIDInch * perInch, 4).ToString();
+				txtVenturiBoreID.Text = Math.Round(venturiBoreIDInch * perInch, 4).ToString();
+			}
+			venturiPipeIDPreviousIndex = cmbVenturiLengthUnits.SelectedIndex;
 		}
 
 		private void cmbVenturiBoreTempUnits_SelectedIndexChanged(object sender, EventArgs e)

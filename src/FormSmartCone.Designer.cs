@@ -492,6 +492,7 @@ namespace MeterSizingProgram
             this.cmbVenturiLengthUnits.Name = "cmbVenturiLengthUnits";
             this.cmbVenturiLengthUnits.Size = new System.Drawing.Size(90, 21);
             this.cmbVenturiLengthUnits.TabIndex = 2;
+            this.cmbVenturiLengthUnits.SelectedIndexChanged += new System.EventHandler(this.cmbVenturiLengthUnits_SelectedIndexChanged);
             this.label12.AutoSize = true;
             this.label12.Location = new System.Drawing.Point(480, 9);
             this.label12.Name = "label12";
@@ -886,6 +887,7 @@ namespace MeterSizingProgram
             this.cmbAtmUnits.Name = "cmbAtmUnits";
             this.cmbAtmUnits.Size = new System.Drawing.Size(95, 21);
             this.cmbAtmUnits.TabIndex = 12;
+            this.cmbAtmUnits.SelectedIndexChanged += new System.EventHandler(this.cmbAtmUnits_SelectedIndexChanged);
             this.label31.AutoSize = true;
             this.label31.Location = new System.Drawing.Point(6, 136);
             this.label31.Name = "label31";
@@ -904,6 +906,7 @@ namespace MeterSizingProgram
             this.cmbBasePressureUnits.Name = "cmbBasePressureUnits";
             this.cmbBasePressureUnits.Size = new System.Drawing.Size(95, 21);
             this.cmbBasePressureUnits.TabIndex = 15;
+            this.cmbBasePressureUnits.SelectedIndexChanged += new System.EventHandler(this.cmbBasePressureUnits_SelectedIndexChanged);
             this.label32.AutoSize = true;
             this.label32.Location = new System.Drawing.Point(6, 161);
             this.label32.Name = "label32";
@@ -1491,6 +1494,7 @@ namespace MeterSizingProgram
             this.cmbDPUnits.Name = "cmbDPUnits";
             this.cmbDPUnits.Size = new System.Drawing.Size(70, 21);
             this.cmbDPUnits.TabIndex = 11;
+            this.cmbDPUnits.SelectedIndexChanged += new System.EventHandler(this.cmbDPUnits_SelectedIndexChanged);
             this.label73.AutoSize = true;
             this.label73.Location = new System.Drawing.Point(295, 468);
             this.label73.Name = "label73";

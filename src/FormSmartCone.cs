@@ -31,6 +31,7 @@ namespace MeterSizingProgram
         double flowPressureMPAA = 10.342;
         int flowPressurePreviousIndex = 1;
         double maxDPinch = 250;
+        int maxDPPreviousIndex = 0;
         double atmosphericPressurePSI = 14.696;
         int atmosphericPressurePreviousIndex = 1;
         double basePressurePSIA = 14.7;
@@ -55,6 +56,7 @@ namespace MeterSizingProgram
         double venturiBoreIDInch = .652;
         double venturiBRefTempF = 68;
         int venturiBRefTempPreviousIndex = 2;
+        int venturiPipeIDPreviousIndex = 0;
         int pitotPipeIDPreviousIndex = 0;
         int orificePipeIDPreviousIndex = 0;
         int previousFlowDensityOverrideLiquidIndex = 1;

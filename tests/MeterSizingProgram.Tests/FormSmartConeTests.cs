@@ -176,6 +176,39 @@ namespace MeterSizingProgram.Tests
         }
 
         [Fact]
+        public void UnitChangesConvertTheEntriesAndKeepTheFlow()
+        {
+            using (FormSmartCone form = Start())
+            {
+                DataGridView results = Get<DataGridView>(form, "dataGridViewDifferenialPressureTypicalGas");
+                Assert.Empty(Calculate(form));
+                object flow100 = ((DataTable)results.DataSource).Rows[2][10];
+                Index(form, "cmbDPUnits", 1);
+                Assert.Equal("62.21", Text(form, "txtMaxDP"));
+                Assert.Empty(Calculate(form));
+                Assert.Equal(flow100, ((DataTable)results.DataSource).Rows[2][10]);
+
+                Index(form, "cmbAtmUnits", 2);
+                Index(form, "cmbBasePressureUnits", 0);
+                Index(form, "cmbVenturiLengthUnits", 1);
+                Assert.Equal("1.01325", Text(form, "txtAtmosphericPreassure"));
+                Assert.Equal("0.101353", Text(form, "txtBasePreasure"));
+                Assert.Equal("20.701", Text(form, "txtVenturiPipeID"));
+                Assert.Equal("16.5608", Text(form, "txtVenturiBoreID"));
+
+                Index(form, "cmbDPUnits", 0);
+                Index(form, "cmbAtmUnits", 1);
+                Index(form, "cmbBasePressureUnits", 1);
+                Index(form, "cmbVenturiLengthUnits", 0);
+                Assert.Equal("250", Text(form, "txtMaxDP"));
+                Assert.Equal("14.696", Text(form, "txtAtmosphericPreassure"));
+                Assert.Equal("14.7", Text(form, "txtBasePreasure"));
+                Assert.Equal("0.815", Text(form, "txtVenturiPipeID"));
+                Assert.Equal("0.652", Text(form, "txtVenturiBoreID"));
+            }
+        }
+
+        [Fact]
         public void NewRestoresTheDefaults()
         {
             using (FormSmartCone form = Start())
