@@ -222,10 +222,16 @@ namespace MeterSizingProgram
                 max = Math.Round(Units.ConvertTemperature(760.0, Units.TemperatureUnits.DEG_F, UserData.venturi_Bore_temp_unit));
                 if (!ValidateUserEntry(txtVenturiBoreTemp, "Bore Ref. temperature", ref UserData.venturi_Bore_temp, RangeType.FULL_RANGE, min, max))
                     return false;
+                min = Math.Round(Units.ConvertTemperature(-200.0, Units.TemperatureUnits.DEG_F, UserData.orifice_pipe_temp_unit));
+                max = Math.Round(Units.ConvertTemperature(760.0, Units.TemperatureUnits.DEG_F, UserData.orifice_pipe_temp_unit));
                 if (!ValidateUserEntry(txtOrificeRefTempPipe, "Orifice Ref. temperature Pipe", ref UserData.orifice_pipe_temp, RangeType.FULL_RANGE, min, max))
                     return false;
+                min = Math.Round(Units.ConvertTemperature(-200.0, Units.TemperatureUnits.DEG_F, UserData.orifice_orifice_temp_unit));
+                max = Math.Round(Units.ConvertTemperature(760.0, Units.TemperatureUnits.DEG_F, UserData.orifice_orifice_temp_unit));
                 if (!ValidateUserEntry(txtOrificeRefTempOrifice, "Orifice Ref. temperature Orifice", ref UserData.orifice_orifice_temp, RangeType.FULL_RANGE, min, max))
                     return false;
+                min = Math.Round(Units.ConvertTemperature(-200.0, Units.TemperatureUnits.DEG_F, UserData.pitot_ref_temp_unit));
+                max = Math.Round(Units.ConvertTemperature(760.0, Units.TemperatureUnits.DEG_F, UserData.pitot_ref_temp_unit));
                 if (!ValidateUserEntry(txtPitotRefTemp, "Pitot Ref. temperature", ref UserData.pitot_ref_temp, RangeType.FULL_RANGE, min, max))
                     return false;
                 // Pipe thermal coefficient

@@ -823,7 +823,18 @@ namespace MeterSizingProgram
                 filename = OpenDialog.FileName;
                 // UserData is replaced wholesale by the file contents, so none of the old
                 // configuration survives a load.
-                Deserialize(filename);
+                try
+                {
+                    Deserialize(filename);
+                }
+                catch (Exception)
+                {
+                    MessageBox.Show("The file could not be opened.", "ERROR", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    checkOpenedFlowing = false;
+                    checkOpenedBase = false;
+                    convert = true;
+                    return;
+                }
 
                 UpdateFormData();
                 UpdateFormData();
@@ -989,6 +1000,7 @@ namespace MeterSizingProgram
                 input = Convert.ToDouble(textBoxHelium.Text);
                 if (input < 0) return false;
                 input = Convert.ToDouble(textBoxArgon.Text);
+                if (input < 0) return false;
                 return true;
             }
             catch (Exception)
