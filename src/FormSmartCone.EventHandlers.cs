@@ -1,6 +1,4 @@
-using Microsoft.Win32;
 using System;
-using System.Data.OleDb;
 using System.Windows.Forms;
 namespace MeterSizingProgram
 {
@@ -18,29 +16,28 @@ namespace MeterSizingProgram
 				// Decimal places for the result. The three checks below run in order and the last
 				// match wins: above 1000 gives 3, up to 1000 gives 4, and below 100 gives 5. For
 				// example, 50 gives 5 places, 500 gives 4 and 5000 gives 3.
-				int num = 0;
+				int decimals = 0;
 				switch (flowPressurePreviousIndex)
 				{
 				case 0:
-					int sel = cmbPressureUnits.SelectedIndex;
-					switch (sel)
+					switch (cmbPressureUnits.SelectedIndex)
 					{
 					case 0:
 						// A new index equal to the previous one only rounds the text, with no
 						// scaling.
 						if (double.Parse(txtFlowingPressure.Text) > 1000.0)
 						{
-							num = 3;
+							decimals = 3;
 						}
 						if (double.Parse(txtFlowingPressure.Text) <= 1000.0)
 						{
-							num = 4;
+							decimals = 4;
 						}
 						if (double.Parse(txtFlowingPressure.Text) < 100.0)
 						{
-							num = 5;
+							decimals = 5;
 						}
-						txtFlowingPressure.Text = Math.Round(double.Parse(txtFlowingPressure.Text), num).ToString();
+						txtFlowingPressure.Text = Math.Round(double.Parse(txtFlowingPressure.Text), decimals).ToString();
 						break;
 					case 1:
 						// Every check applies the factor again to a fresh parse of the text, so
@@ -48,254 +45,248 @@ namespace MeterSizingProgram
 						// 145.0377 is 290.0754, which falls in the 4-place band.
 						if (double.Parse(txtFlowingPressure.Text) * 145.0377 > 1000.0)
 						{
-							num = 3;
+							decimals = 3;
 						}
 						if (double.Parse(txtFlowingPressure.Text) * 145.0377 <= 1000.0)
 						{
-							num = 4;
+							decimals = 4;
 						}
 						if (double.Parse(txtFlowingPressure.Text) * 145.0377 < 100.0)
 						{
-							num = 5;
+							decimals = 5;
 						}
-						txtFlowingPressure.Text = Math.Round(double.Parse(txtFlowingPressure.Text) * 145.0377, num).ToString();
+						txtFlowingPressure.Text = Math.Round(double.Parse(txtFlowingPressure.Text) * 145.0377, decimals).ToString();
 						break;
 					case 2:
 						if (double.Parse(txtFlowingPressure.Text) * 10.0 > 1000.0)
 						{
-							num = 3;
+							decimals = 3;
 						}
 						if (double.Parse(txtFlowingPressure.Text) * 10.0 <= 1000.0)
 						{
-							num = 4;
+							decimals = 4;
 						}
 						if (double.Parse(txtFlowingPressure.Text) * 10.0 < 100.0)
 						{
-							num = 5;
+							decimals = 5;
 						}
-						txtFlowingPressure.Text = Math.Round(double.Parse(txtFlowingPressure.Text) * 10.0, num).ToString();
+						txtFlowingPressure.Text = Math.Round(double.Parse(txtFlowingPressure.Text) * 10.0, decimals).ToString();
 						break;
 					case 3:
 						if (double.Parse(txtFlowingPressure.Text) * 10.19716 > 1000.0)
 						{
-							num = 3;
+							decimals = 3;
 						}
 						if (double.Parse(txtFlowingPressure.Text) * 10.19716 <= 1000.0)
 						{
-							num = 4;
+							decimals = 4;
 						}
 						if (double.Parse(txtFlowingPressure.Text) * 10.19716 < 100.0)
 						{
-							num = 5;
+							decimals = 5;
 						}
-						txtFlowingPressure.Text = Math.Round(double.Parse(txtFlowingPressure.Text) * 10.19716, num).ToString();
+						txtFlowingPressure.Text = Math.Round(double.Parse(txtFlowingPressure.Text) * 10.19716, decimals).ToString();
 						break;
 					default:
 						break;
 					}
 					break;
 				case 1:
-				{
-					int sel5 = cmbPressureUnits.SelectedIndex;
-					switch (sel5)
+					switch (cmbPressureUnits.SelectedIndex)
 					{
 					case 0:
 						if (double.Parse(txtFlowingPressure.Text) * 0.006894757 > 1000.0)
 						{
-							num = 3;
+							decimals = 3;
 						}
 						if (double.Parse(txtFlowingPressure.Text) * 0.006894757 <= 1000.0)
 						{
-							num = 4;
+							decimals = 4;
 						}
 						if (double.Parse(txtFlowingPressure.Text) * 0.006894757 < 100.0)
 						{
-							num = 5;
+							decimals = 5;
 						}
-						txtFlowingPressure.Text = Math.Round(double.Parse(txtFlowingPressure.Text) * 0.006894757, num).ToString();
+						txtFlowingPressure.Text = Math.Round(double.Parse(txtFlowingPressure.Text) * 0.006894757, decimals).ToString();
 						break;
 					case 1:
 						if (double.Parse(txtFlowingPressure.Text) > 1000.0)
 						{
-							num = 3;
+							decimals = 3;
 						}
 						if (double.Parse(txtFlowingPressure.Text) <= 1000.0)
 						{
-							num = 4;
+							decimals = 4;
 						}
 						if (double.Parse(txtFlowingPressure.Text) < 100.0)
 						{
-							num = 5;
+							decimals = 5;
 						}
-						txtFlowingPressure.Text = Math.Round(double.Parse(txtFlowingPressure.Text), num).ToString();
+						txtFlowingPressure.Text = Math.Round(double.Parse(txtFlowingPressure.Text), decimals).ToString();
 						break;
 					case 2:
 						if (double.Parse(txtFlowingPressure.Text) * 0.06894757 > 1000.0)
 						{
-							num = 3;
+							decimals = 3;
 						}
 						if (double.Parse(txtFlowingPressure.Text) * 0.06894757 <= 1000.0)
 						{
-							num = 4;
+							decimals = 4;
 						}
 						if (double.Parse(txtFlowingPressure.Text) * 0.06894757 < 100.0)
 						{
-							num = 5;
+							decimals = 5;
 						}
-						txtFlowingPressure.Text = Math.Round(double.Parse(txtFlowingPressure.Text) * 0.06894757, num).ToString();
+						txtFlowingPressure.Text = Math.Round(double.Parse(txtFlowingPressure.Text) * 0.06894757, decimals).ToString();
 						break;
 					case 3:
 						if (double.Parse(txtFlowingPressure.Text) * 0.07030696 > 1000.0)
 						{
-							num = 3;
+							decimals = 3;
 						}
 						if (double.Parse(txtFlowingPressure.Text) * 0.07030696 <= 1000.0)
 						{
-							num = 4;
+							decimals = 4;
 						}
 						if (double.Parse(txtFlowingPressure.Text) * 0.07030696 < 100.0)
 						{
-							num = 5;
+							decimals = 5;
 						}
-						txtFlowingPressure.Text = Math.Round(double.Parse(txtFlowingPressure.Text) * 0.07030696, num).ToString();
+						txtFlowingPressure.Text = Math.Round(double.Parse(txtFlowingPressure.Text) * 0.07030696, decimals).ToString();
 						break;
 					default:
 						break;
 					}
 					break;
-				}
 				case 2:
-				{
-					int sel2 = cmbPressureUnits.SelectedIndex;
-					switch (sel2)
+					switch (cmbPressureUnits.SelectedIndex)
 					{
 					case 0:
 						if (double.Parse(txtFlowingPressure.Text) * 0.1 > 1000.0)
 						{
-							num = 3;
+							decimals = 3;
 						}
 						if (double.Parse(txtFlowingPressure.Text) * 0.1 <= 1000.0)
 						{
-							num = 4;
+							decimals = 4;
 						}
 						if (double.Parse(txtFlowingPressure.Text) * 0.1 < 100.0)
 						{
-							num = 5;
+							decimals = 5;
 						}
-						txtFlowingPressure.Text = Math.Round(double.Parse(txtFlowingPressure.Text) * 0.1, num).ToString();
+						txtFlowingPressure.Text = Math.Round(double.Parse(txtFlowingPressure.Text) * 0.1, decimals).ToString();
 						break;
 					case 1:
 						if (double.Parse(txtFlowingPressure.Text) * 14.50377 > 1000.0)
 						{
-							num = 3;
+							decimals = 3;
 						}
 						if (double.Parse(txtFlowingPressure.Text) * 14.50377 <= 1000.0)
 						{
-							num = 4;
+							decimals = 4;
 						}
 						if (double.Parse(txtFlowingPressure.Text) * 14.50377 < 100.0)
 						{
-							num = 5;
+							decimals = 5;
 						}
-						txtFlowingPressure.Text = Math.Round(double.Parse(txtFlowingPressure.Text) * 14.50377, num).ToString();
+						txtFlowingPressure.Text = Math.Round(double.Parse(txtFlowingPressure.Text) * 14.50377, decimals).ToString();
 						break;
 					case 2:
 						if (double.Parse(txtFlowingPressure.Text) > 1000.0)
 						{
-							num = 3;
+							decimals = 3;
 						}
 						if (double.Parse(txtFlowingPressure.Text) <= 1000.0)
 						{
-							num = 4;
+							decimals = 4;
 						}
 						if (double.Parse(txtFlowingPressure.Text) < 100.0)
 						{
-							num = 5;
+							decimals = 5;
 						}
-						txtFlowingPressure.Text = Math.Round(double.Parse(txtFlowingPressure.Text), num).ToString();
+						txtFlowingPressure.Text = Math.Round(double.Parse(txtFlowingPressure.Text), decimals).ToString();
 						break;
 					case 3:
 						if (double.Parse(txtFlowingPressure.Text) * 1.019716 > 1000.0)
 						{
-							num = 3;
+							decimals = 3;
 						}
 						if (double.Parse(txtFlowingPressure.Text) * 1.019716 <= 1000.0)
 						{
-							num = 4;
+							decimals = 4;
 						}
 						if (double.Parse(txtFlowingPressure.Text) * 1.019716 < 100.0)
 						{
-							num = 5;
+							decimals = 5;
 						}
-						txtFlowingPressure.Text = Math.Round(double.Parse(txtFlowingPressure.Text) * 1.019716, num).ToString();
+						txtFlowingPressure.Text = Math.Round(double.Parse(txtFlowingPressure.Text) * 1.019716, decimals).ToString();
 						break;
 					default:
 						break;
 					}
 					break;
-				}
 				case 3:
 					switch (cmbPressureUnits.SelectedIndex)
 					{
 					case 0:
 						if (double.Parse(txtFlowingPressure.Text) * 0.0980665 > 1000.0)
 						{
-							num = 3;
+							decimals = 3;
 						}
 						if (double.Parse(txtFlowingPressure.Text) * 0.0980665 <= 1000.0)
 						{
-							num = 4;
+							decimals = 4;
 						}
 						if (double.Parse(txtFlowingPressure.Text) * 0.0980665 < 100.0)
 						{
-							num = 5;
+							decimals = 5;
 						}
-						txtFlowingPressure.Text = Math.Round(double.Parse(txtFlowingPressure.Text) * 0.0980665, num).ToString();
+						txtFlowingPressure.Text = Math.Round(double.Parse(txtFlowingPressure.Text) * 0.0980665, decimals).ToString();
 						break;
 					case 1:
 						if (double.Parse(txtFlowingPressure.Text) * 14.22334 > 1000.0)
 						{
-							num = 3;
+							decimals = 3;
 						}
 						if (double.Parse(txtFlowingPressure.Text) * 14.22334 <= 1000.0)
 						{
-							num = 4;
+							decimals = 4;
 						}
 						if (double.Parse(txtFlowingPressure.Text) * 14.22334 < 100.0)
 						{
-							num = 5;
+							decimals = 5;
 						}
-						txtFlowingPressure.Text = Math.Round(double.Parse(txtFlowingPressure.Text) * 14.22334, num).ToString();
+						txtFlowingPressure.Text = Math.Round(double.Parse(txtFlowingPressure.Text) * 14.22334, decimals).ToString();
 						break;
 					case 2:
 						if (double.Parse(txtFlowingPressure.Text) * 0.980665 > 1000.0)
 						{
-							num = 3;
+							decimals = 3;
 						}
 						if (double.Parse(txtFlowingPressure.Text) * 0.980665 <= 1000.0)
 						{
-							num = 4;
+							decimals = 4;
 						}
 						if (double.Parse(txtFlowingPressure.Text) * 0.980665 < 100.0)
 						{
-							num = 5;
+							decimals = 5;
 						}
-						txtFlowingPressure.Text = Math.Round(double.Parse(txtFlowingPressure.Text) * 0.980665, num).ToString();
+						txtFlowingPressure.Text = Math.Round(double.Parse(txtFlowingPressure.Text) * 0.980665, decimals).ToString();
 						break;
 					case 3:
 						if (double.Parse(txtFlowingPressure.Text) > 1000.0)
 						{
-							num = 3;
+							decimals = 3;
 						}
 						if (double.Parse(txtFlowingPressure.Text) <= 1000.0)
 						{
-							num = 4;
+							decimals = 4;
 						}
 						if (double.Parse(txtFlowingPressure.Text) < 100.0)
 						{
-							num = 5;
+							decimals = 5;
 						}
-						txtFlowingPressure.Text = Math.Round(double.Parse(txtFlowingPressure.Text), num).ToString();
+						txtFlowingPressure.Text = Math.Round(double.Parse(txtFlowingPressure.Text), decimals).ToString();
 						break;
 					default:
 						break;
@@ -701,11 +692,10 @@ namespace MeterSizingProgram
 
 		private void txtFlowDensityOverride_TextChanged(object sender, EventArgs e)
 		{
-			bool isEnabled = chkFlowDensityOverrideEnable.Checked;
 			// Validation runs only while the override is enabled. An entry that fails is reset to
 			// 0 in both the text and UserData. Setting the text raises this handler again with
 			// "0", which lies in range.
-			if (isEnabled && !ValidateUserEntry(txtFlowDensityOverride, "Flow Density Override", ref UserData.FlowDensityOverride, RangeType.FULL_RANGE, 0.0, 9999.0))
+			if (chkFlowDensityOverrideEnable.Checked && !ValidateUserEntry(txtFlowDensityOverride, "Flow Density Override", ref UserData.FlowDensityOverride, RangeType.FULL_RANGE, 0.0, 9999.0))
 			{
 				txtFlowDensityOverride.Text = "0";
 				UserData.FlowDensityOverride = 0.0;
@@ -714,10 +704,9 @@ namespace MeterSizingProgram
 
 		private void txtBaseDensityOverride_TextChanged(object sender, EventArgs e)
 		{
-			bool isEnabled = chkBaseDensityOverrideEnable.Checked;
 			// Same rule as the flow density override: only checked when enabled, and a failure
 			// resets both the text and the stored value to 0.
-			if (isEnabled && !ValidateUserEntry(txtBaseDensityOverride, "Base Density Override", ref UserData.BaseDensityOverride, RangeType.FULL_RANGE, 0.0, 9999.0))
+			if (chkBaseDensityOverrideEnable.Checked && !ValidateUserEntry(txtBaseDensityOverride, "Base Density Override", ref UserData.BaseDensityOverride, RangeType.FULL_RANGE, 0.0, 9999.0))
 			{
 				txtBaseDensityOverride.Text = "0";
 				UserData.BaseDensityOverride = 0.0;
@@ -1045,71 +1034,71 @@ namespace MeterSizingProgram
 		private void cmbFlowDensityOverrideUnitsLiquid_SelectedIndexChanged(object sender, EventArgs e)
 		{
 			string format = "";
-			double num;
+			double density;
 			if (checkOpenedFlowing)
 			{
-				num = double.Parse(txtFlowDensityOverrideLiquid.Text);
+				density = double.Parse(txtFlowDensityOverrideLiquid.Text);
 			}
 			else
 			{
-				num = Units.ConvertDensity(double.Parse(txtFlowDensityOverrideLiquid.Text), (Units.DensityUnits)previousFlowDensityOverrideLiquidIndex, (Units.DensityUnits)cmbFlowDensityOverrideUnitsLiquid.SelectedIndex);
+				density = Units.ConvertDensity(double.Parse(txtFlowDensityOverrideLiquid.Text), (Units.DensityUnits)previousFlowDensityOverrideLiquidIndex, (Units.DensityUnits)cmbFlowDensityOverrideUnitsLiquid.SelectedIndex);
 			}
 			// The checks run in order and later ones override earlier ones: 100 and above keeps 4
 			// decimals, 10 to 100 keeps 5, below 10 keeps 6, and below 1 keeps 7. For example, 0.5
 			// is shown as 0.5 and 1234.56789 as 1234.5679.
-			if (num >= 100.0)
+			if (density >= 100.0)
 			{
 				format = "{0:0.####}";
 			}
-			if (num >= 10.0 && num < 100.0)
+			if (density >= 10.0 && density < 100.0)
 			{
 				format = "{0:0.#####}";
 			}
-			if (num < 10.0)
+			if (density < 10.0)
 			{
 				format = "{0:0.######}";
 			}
-			if (num < 1.0)
+			if (density < 1.0)
 			{
 				format = "{0:0.#######}";
 			}
-			txtFlowDensityOverrideLiquid.Text = string.Format(format, num);
+			txtFlowDensityOverrideLiquid.Text = string.Format(format, density);
 			previousFlowDensityOverrideLiquidIndex = cmbFlowDensityOverrideUnitsLiquid.SelectedIndex;
 		}
 
 		private void cmbBaseDensityOverrideUnitsLiquid_SelectedIndexChanged(object sender, EventArgs e)
 		{
 			string format = "";
-			double num;
+			double density;
 			// While checkOpenedBase is set, the text is only reformatted. The combo order must
 			// match Units.DensityUnits because indices are cast straight to it.
 			if (checkOpenedBase)
 			{
-				num = double.Parse(txtBaseDensityOverrideLiquid.Text);
+				density = double.Parse(txtBaseDensityOverrideLiquid.Text);
 			}
 			else
 			{
-				num = Units.ConvertDensity(double.Parse(txtBaseDensityOverrideLiquid.Text), (Units.DensityUnits)previousBaseDensityOverrideLiquidIndex, (Units.DensityUnits)cmbBaseDensityOverrideUnitsLiquid.SelectedIndex);
+				density = Units.ConvertDensity(double.Parse(txtBaseDensityOverrideLiquid.Text), (Units.DensityUnits)previousBaseDensityOverrideLiquidIndex, (Units.DensityUnits)cmbBaseDensityOverrideUnitsLiquid.SelectedIndex);
 			}
 			// The width rules are the same as for the flow density: 4, 5, 6 or 7 decimals, with
 			// the last matching check taking effect.
-			if (num >= 100.0)
+			if (density >= 100.0)
 			{
 				format = "{0:0.####}";
 			}
-			if (num >= 10.0 && num < 100.0)
+			if (density >= 10.0 && density < 100.0)
 			{
 				format = "{0:0.#####}";
 			}
-			if (num < 10.0)
+			if (density < 10.0)
 			{
 				format = "{0:0.######}";
 			}
-			if (num < 1.0)
+			if (density < 1.0)
 			{
 				format = "{0:0.#######}";
 			}
-			txtBaseDensityOverrideLiquid.Text = string.Format(format, num);
+			txtBaseDensityOverrideLiquid.Text = string.Format(format, density);
 			previousBaseDensityOverrideLiquidIndex = cmbBaseDensityOverrideUnitsLiquid.SelectedIndex;
 		}
 	}

@@ -368,7 +368,7 @@ namespace MeterSizingProgram
                         // The tab index is taken from AGA8_method, so the tab order must be
                         // DETAIL, GROSS1, GROSS2, matching the values 0, 1 and 2 used in the
                         // switch below.
-                        tabFluids.SelectedIndex = UserData.AGA8_method - 0;
+                        tabFluids.SelectedIndex = UserData.AGA8_method;
                         switch (UserData.AGA8_method)
                         {
                             case 0://AGA8.Method.DETAIL

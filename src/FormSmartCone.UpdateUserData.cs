@@ -298,11 +298,10 @@ namespace MeterSizingProgram
             if (!ValidateUserEntry(txtAtmosphericPreassure, "Atmospheric Pressure", ref UserData.atmP, RangeType.FULL_RANGE, min, max))
                 return false;
 
-            // Get atmospheric pressure in MPA and psi
+            // Get atmospheric pressure in MPA
             double atmosMPA = Units.ConvertPressure(UserData.atmP, (Units.PressureUnits)cmbAtmUnits.SelectedIndex, Units.PressureUnits.MPAA, 0.0);
             // atmosMPA is passed to the later pressure limit conversions as the atmosphere used
-            // for gauge units. atmosPSIa is computed here but not read anywhere in this method.
-            double atmosPSIa = Units.ConvertPressure(UserData.atmP, (Units.PressureUnits)cmbAtmUnits.SelectedIndex, Units.PressureUnits.PSIA, 0.0);
+            // for gauge units.
 
             // The isentropic exponent is not checked for the pitot tube. For every other meter it
             // must lie in the range 0 to 10.

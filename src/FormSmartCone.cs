@@ -7,8 +7,6 @@ using System.IO;
 
 namespace MeterSizingProgram
 {
-    using RangeType = FormSmartCone.RangeType;
-
     public partial class FormSmartCone : Form
     {
         /// <summary>

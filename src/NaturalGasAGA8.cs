@@ -1,7 +1,4 @@
-using System.Windows.Forms;
 using System.Data;
-
-using Microsoft.Reporting.WinForms;
 
 namespace MeterSizingProgram
 {
