@@ -101,7 +101,7 @@ namespace MeterSizingProgram
             {
                 // This test must match the one that picks the report file further down, so the
                 // Detail or Gross table is the one that report reads.
-                if (fluid.UserData.AGA8_method == 0)
+                if (fluid.UserData.AGA8_method == (int)AGA8.Method.D_CHARACTERISATION)
                 {
                     copyTable(fluid.ComponentsTable(), this.DataSetFluid.GasComponentsAGA8Detail);
                 }
@@ -136,7 +136,7 @@ namespace MeterSizingProgram
                   
                     break;
                 case FluidClass.fluid.NATURAL_GAS_COMPOSITION:
-                    if (fluid.UserData.AGA8_method == 0)
+                    if (fluid.UserData.AGA8_method == (int)AGA8.Method.D_CHARACTERISATION)
                     {
                         reportViewer.LocalReport.ReportEmbeddedResource = "MeterSizingProgram.ReportNaturalGasAGA8Detail.rdlc";
              

@@ -371,32 +371,29 @@ namespace MeterSizingProgram
                         tabFluids.SelectedIndex = UserData.AGA8_method;
                         switch (UserData.AGA8_method)
                         {
-                            case 0://AGA8.Method.DETAIL
+                            case (int)AGA8.Method.D_CHARACTERISATION:
                                 {
-                                    // The gas_components indices are fixed positions shared with
-                                    // the GROSS cases: 1 is nitrogen, 2 is carbon dioxide, 7 is
-                                    // hydrogen and 8 is carbon monoxide.
-                                    textBoxMethane.Text = Convert.ToString(UserData.gas_components[0]);
-                                    textBoxNitrogen.Text = Convert.ToString(UserData.gas_components[1]);
-                                    textBoxCarbonDioxide.Text = Convert.ToString(UserData.gas_components[2]);
-                                    textBoxEthane.Text = Convert.ToString(UserData.gas_components[3]);
-                                    textBoxPropane.Text = Convert.ToString(UserData.gas_components[4]);
-                                    textBoxWater.Text = Convert.ToString(UserData.gas_components[5]);
-                                    textBoxHydrogenSulfide.Text = Convert.ToString(UserData.gas_components[6]);
-                                    textBoxHydrogen.Text = Convert.ToString(UserData.gas_components[7]);
-                                    textBoxCarbonMonoxide.Text = Convert.ToString(UserData.gas_components[8]);
-                                    textBoxOxigen.Text = Convert.ToString(UserData.gas_components[9]);
-                                    textBoxIButane.Text = Convert.ToString(UserData.gas_components[10]);
-                                    textBoxNButane.Text = Convert.ToString(UserData.gas_components[11]);
-                                    textBoxIPentane.Text = Convert.ToString(UserData.gas_components[12]);
-                                    textBoxNPentane.Text = Convert.ToString(UserData.gas_components[13]);
-                                    textBoxNHexane.Text = Convert.ToString(UserData.gas_components[14]);
-                                    textBoxNHeptane.Text = Convert.ToString(UserData.gas_components[15]);
-                                    textBoxNOctane.Text = Convert.ToString(UserData.gas_components[16]);
-                                    textBoxNNonane.Text = Convert.ToString(UserData.gas_components[17]);
-                                    textBoxNDecane.Text = Convert.ToString(UserData.gas_components[18]);
-                                    textBoxHelium.Text = Convert.ToString(UserData.gas_components[19]);
-                                    textBoxArgon.Text = Convert.ToString(UserData.gas_components[20]);
+                                    textBoxMethane.Text = Convert.ToString(UserData.gas_components[(int)AGA8.Component.METHANE]);
+                                    textBoxNitrogen.Text = Convert.ToString(UserData.gas_components[(int)AGA8.Component.NITROGEN]);
+                                    textBoxCarbonDioxide.Text = Convert.ToString(UserData.gas_components[(int)AGA8.Component.CARBON_DIOXIDE]);
+                                    textBoxEthane.Text = Convert.ToString(UserData.gas_components[(int)AGA8.Component.ETHANE]);
+                                    textBoxPropane.Text = Convert.ToString(UserData.gas_components[(int)AGA8.Component.PROPANE]);
+                                    textBoxWater.Text = Convert.ToString(UserData.gas_components[(int)AGA8.Component.WATER]);
+                                    textBoxHydrogenSulfide.Text = Convert.ToString(UserData.gas_components[(int)AGA8.Component.HYDROGEN_SULFIDE]);
+                                    textBoxHydrogen.Text = Convert.ToString(UserData.gas_components[(int)AGA8.Component.HYDROGEN]);
+                                    textBoxCarbonMonoxide.Text = Convert.ToString(UserData.gas_components[(int)AGA8.Component.CARBON_MONOXIDE]);
+                                    textBoxOxigen.Text = Convert.ToString(UserData.gas_components[(int)AGA8.Component.OXIGEN]);
+                                    textBoxIButane.Text = Convert.ToString(UserData.gas_components[(int)AGA8.Component.I_BUTANE]);
+                                    textBoxNButane.Text = Convert.ToString(UserData.gas_components[(int)AGA8.Component.N_BUTANE]);
+                                    textBoxIPentane.Text = Convert.ToString(UserData.gas_components[(int)AGA8.Component.I_PENTANE]);
+                                    textBoxNPentane.Text = Convert.ToString(UserData.gas_components[(int)AGA8.Component.N_PENTANE]);
+                                    textBoxNHexane.Text = Convert.ToString(UserData.gas_components[(int)AGA8.Component.N_HEXANE]);
+                                    textBoxNHeptane.Text = Convert.ToString(UserData.gas_components[(int)AGA8.Component.N_HEPTANE]);
+                                    textBoxNOctane.Text = Convert.ToString(UserData.gas_components[(int)AGA8.Component.N_OCTANE]);
+                                    textBoxNNonane.Text = Convert.ToString(UserData.gas_components[(int)AGA8.Component.N_NONANE]);
+                                    textBoxNDecane.Text = Convert.ToString(UserData.gas_components[(int)AGA8.Component.N_DECANE]);
+                                    textBoxHelium.Text = Convert.ToString(UserData.gas_components[(int)AGA8.Component.HELIUM]);
+                                    textBoxArgon.Text = Convert.ToString(UserData.gas_components[(int)AGA8.Component.ARGON]);
 
                                     // The text boxes for the methods not in use are set to "0" so
                                     // they hold parseable values if the user later switches tabs.
@@ -409,7 +406,7 @@ namespace MeterSizingProgram
                                     textBoxG2CO.Text = "0";
                                     break;
                                 }
-                            case 1://AGA8.Method.GROSS1
+                            case (int)AGA8.Method.G1_CHARACTERISATION:
                                 {
                                     textBoxMethane.Text = "0";
                                     textBoxNitrogen.Text = "0";
@@ -432,9 +429,9 @@ namespace MeterSizingProgram
                                     textBoxNDecane.Text = "0";
                                     textBoxHelium.Text = "0";
                                     textBoxArgon.Text = "0";
-                                    textBoxG1CO2.Text = Convert.ToString(UserData.gas_components[2]);
-                                    textBoxG1Hydrogen.Text = Convert.ToString(UserData.gas_components[7]);
-                                    textBoxG1CO.Text = Convert.ToString(UserData.gas_components[8]);
+                                    textBoxG1CO2.Text = Convert.ToString(UserData.gas_components[(int)AGA8.Component.CARBON_DIOXIDE]);
+                                    textBoxG1Hydrogen.Text = Convert.ToString(UserData.gas_components[(int)AGA8.Component.HYDROGEN]);
+                                    textBoxG1CO.Text = Convert.ToString(UserData.gas_components[(int)AGA8.Component.CARBON_MONOXIDE]);
                                     // Only the gross methods set the heating value here. It is
                                     // also set again after validation for all gas methods.
                                     txtHeatValue.Text = Convert.ToString(UserData.Hu);
@@ -445,7 +442,7 @@ namespace MeterSizingProgram
                                     textBoxG2CO.Text = "0";
                                     break;
                                 }
-                            case 2:
+                            case (int)AGA8.Method.G2_CHARACTERISATION:
                                 {
                                     textBoxMethane.Text = "0";
                                     textBoxNitrogen.Text = "0";
@@ -472,10 +469,10 @@ namespace MeterSizingProgram
                                     textBoxG1Hydrogen.Text = "0";
                                     textBoxG1CO.Text = "0";
                                     txtHeatValue.Text = Convert.ToString(UserData.Hu);
-                                    textBoxG2Nitrogen.Text = Convert.ToString(UserData.gas_components[1]);
-                                    textBoxG2CO2.Text = Convert.ToString(UserData.gas_components[2]);
-                                    textBoxG2Hydrogen.Text = Convert.ToString(UserData.gas_components[7]);
-                                    textBoxG2CO.Text = Convert.ToString(UserData.gas_components[8]);
+                                    textBoxG2Nitrogen.Text = Convert.ToString(UserData.gas_components[(int)AGA8.Component.NITROGEN]);
+                                    textBoxG2CO2.Text = Convert.ToString(UserData.gas_components[(int)AGA8.Component.CARBON_DIOXIDE]);
+                                    textBoxG2Hydrogen.Text = Convert.ToString(UserData.gas_components[(int)AGA8.Component.HYDROGEN]);
+                                    textBoxG2CO.Text = Convert.ToString(UserData.gas_components[(int)AGA8.Component.CARBON_MONOXIDE]);
                                     break;
                                 }
                         }

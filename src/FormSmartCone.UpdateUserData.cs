@@ -103,10 +103,9 @@ namespace MeterSizingProgram
             UserData.orifice_pipe_temp_unit = (Units.TemperatureUnits)(cmbOrificeRefTempPipe.SelectedIndex);
             UserData.orifice_orifice_temp_unit = (Units.TemperatureUnits)(cmbOrificeRefTempOrifice.SelectedIndex);
 
-            // Fluid index 4 is liquid. For liquid, both density overrides are always on and take
-            // their units from the liquid-specific combos. The gas override checkboxes are
-            // ignored.
-            if (cmbFluidType.SelectedIndex == 4)
+            // For liquid, both density overrides are always on and take their units from the
+            // liquid-specific combos. The gas override checkboxes are ignored.
+            if (cmbFluidType.SelectedIndex == (int)Fluidstates.LIQUID)
             {
                 // Liquid
                 UserData.FlowDensityOverrideEnable = true;
@@ -315,14 +314,14 @@ namespace MeterSizingProgram
             // HighLimit holds a temperature threshold in the user's unit. It decides which
             // pressure ceiling applies to steam.
             double HighLimit;
-            // Fluid indexes used here: 0 gas, 1 AGA8, 2 AGA5, 3 steam, 4 liquid, 5 a second
-            // liquid-style case. Any other index skips all fluid-specific checks.
+            // Index 0 is the typical natural gas, which has no Fluidstates value. STEAM_HP is
+            // checked like a liquid. Any other index skips all fluid-specific checks.
             switch (cmbFluidType.SelectedIndex)
             {
                 // Fluid types: 
                 case 0:// -- GAS, 
-                case 1:// -- AGA8
-                case 2:// -- AGA5, 
+                case (int)Fluidstates.GAS:
+                case (int)Fluidstates.AIR:
                        // Specific Gravity
                     if (!ValidateUserEntry(txtSpecificGravity, "Specific Gravity", ref UserData.Gas_SG, RangeType.FULL_RANGE, 0.07, 1.52))
                         return false;
@@ -360,7 +359,7 @@ namespace MeterSizingProgram
                 // Steam. The flow temperature is first checked against -200 °F to 9999 °F. It is
                 // then checked again below against the narrower range of 273.15 K to 2273.15 K,
                 // which is 0 °C to 2000 °C.
-                case 3:
+                case (int)Fluidstates.STEAM:
                     // Flow Temperature
                     min = Math.Round(Units.ConvertTemperature(-200.0, Units.TemperatureUnits.DEG_F, UserData.Tf_unit));
                     max = Math.Round(Units.ConvertTemperature(9999.0, Units.TemperatureUnits.DEG_F, UserData.Tf_unit));
@@ -428,7 +427,7 @@ namespace MeterSizingProgram
                     break;
                 // Liquid. The flowing pressure is first checked against the range 0 to 9999, and
                 // then checked again below with a lower bound only.
-                case 4:
+                case (int)Fluidstates.LIQUID:
                     // Flow Pressure
                     if (!ValidateUserEntry(txtFlowingPressure, "Flow Pressure", ref UserData.Pf, RangeType.FULL_RANGE, 0.0, 9999.0))
                         return false;
@@ -489,8 +488,8 @@ namespace MeterSizingProgram
                     }
                     break;
                 // The flowing pressure, specific gravity, pressure and temperature checks are the
-                // same as for case 4. There are no density override checks in this case.
-                case 5:
+                // same as for LIQUID. There are no density override checks in this case.
+                case (int)Fluidstates.STEAM_HP:
                     // Flow Pressure
                     if (!ValidateUserEntry(txtFlowingPressure, "Flow Pressure", ref UserData.Pf, RangeType.FULL_RANGE, 0.0, 9999.0))
                         return false;
@@ -531,11 +530,10 @@ namespace MeterSizingProgram
                 return false;
 
             // Flow Density Override
-            if ((UserData.FlowDensityOverrideEnable == true) && (cmbFluidType.SelectedIndex != 4))
+            if ((UserData.FlowDensityOverrideEnable == true) && (cmbFluidType.SelectedIndex != (int)Fluidstates.LIQUID))
             {
                 // The gas density overrides only have to be positive, with no upper limit. Liquid
-                // was already range-checked in case 4, which is why fluid index 4 is excluded
-                // here.
+                // was already range-checked in its own case, which is why it is excluded here.
                 if (!ValidateUserEntry(txtFlowDensityOverride, "Flow Density Override", ref UserData.FlowDensityOverride, RangeType.POSITIVE, 0.0, 0.0))
                 {
                     // The override boxes are on the Advanced tab. Switching to that tab first lets
@@ -548,7 +546,7 @@ namespace MeterSizingProgram
             }
 
             // Base Density Override
-            if ((UserData.BaseDensityOverrideEnable == true) && (cmbFluidType.SelectedIndex != 4))
+            if ((UserData.BaseDensityOverrideEnable == true) && (cmbFluidType.SelectedIndex != (int)Fluidstates.LIQUID))
             {
                 if (!ValidateUserEntry(txtBaseDensityOverride, "Base Density Override", ref UserData.BaseDensityOverride, RangeType.POSITIVE, 0.0, 0.0))
                 {
@@ -591,7 +589,7 @@ namespace MeterSizingProgram
                     UserData.gas_components[(int)AGA8.Component.ARGON] = 0.9;
                     break;
 
-                case 1: // AGA8
+                case (int)Fluidstates.GAS:
                     // The AGA8 method is taken from the selected composition tab, so the tab order
                     // must match the AGA8.Method values.
                     UserData.AGA8_method = tabFluids.SelectedIndex;
@@ -696,13 +694,13 @@ namespace MeterSizingProgram
                     }
                     break;
 
-                // AGA5 leaves gas_components exactly as they were and only sets the method to
+                // Air leaves gas_components exactly as they were and only sets the method to
                 // Detail.
-                case 2: // AGA5 Natural Gas Composition
+                case (int)Fluidstates.AIR:
                     UserData.AGA8_method = (int)AGA8.Method.D_CHARACTERISATION;
                     break;
 
-                case 3: // STEAM
+                case (int)Fluidstates.STEAM:
                     // Steam quality is a percentage from 0 to 100. This is the last check before
                     // the update is accepted.
                     if (!ValidateUserPercentage(txtSteamQ, 0.0, 100.0, true, "Steam Quality"))

@@ -600,9 +600,9 @@ namespace MeterSizingProgram
             switch (cmbFluidType.SelectedIndex)
             {
                 case 0: CurrentFluid = naturalGasTypical; break;
-                case 1: CurrentFluid = naturalGasAGA8; break;
-                case 2: CurrentFluid = typicalAir; break;
-                case 3: CurrentFluid = steam; break;
+                case (int)Fluidstates.GAS: CurrentFluid = naturalGasAGA8; break;
+                case (int)Fluidstates.AIR: CurrentFluid = typicalAir; break;
+                case (int)Fluidstates.STEAM: CurrentFluid = steam; break;
                 default: CurrentFluid = liquid; break;
             }
             CurrentFluid.UserData = UserData;

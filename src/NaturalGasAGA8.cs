@@ -108,7 +108,7 @@ namespace MeterSizingProgram
 
             // The heating value row is added only for method 1, so the table has 7 rows then and 6
             // otherwise.
-            if (UserData.AGA8_method == 1)
+            if (UserData.AGA8_method == (int)AGA8.Method.G1_CHARACTERISATION)
             {
                 flowingFluidTable.Rows.Add();
                 dataRow = flowingFluidTable.Rows[6];
@@ -131,7 +131,7 @@ namespace MeterSizingProgram
             // components table.
             switch (UserData.AGA8_method)
             {
-                case 0:
+                case (int)AGA8.Method.D_CHARACTERISATION:
                     dataTable = dataSetFluid.GasComponentsAGA8Detail;
 
                     // Lays the components out in three side-by-side column groups: row i shows
@@ -153,56 +153,56 @@ namespace MeterSizingProgram
                         dataRow[8] = string.Format("{0:0.00}", components[i + 14].volume);
                     }
                     break;
-                // Method 1 lists only components 7, 8 and 2, in that order, using the same table
-                // layout as method 2.
-                case 1:
+                // Method 1 lists only hydrogen, carbon monoxide and carbon dioxide, in that order,
+                // using the same table layout as method 2.
+                case (int)AGA8.Method.G1_CHARACTERISATION:
                     dataTable = dataSetFluid.GasComponentsAGA8Gross;
 
                     dataTable.Rows.Add();
                     dataRow = dataTable.Rows[0];
-                    dataRow[0] = components[7].component;
-                    dataRow[1] = components[7].symbol;
-                    dataRow[2] = string.Format("{0:0.00}", components[7].volume);
+                    dataRow[0] = components[(int)AGA8.Component.HYDROGEN].component;
+                    dataRow[1] = components[(int)AGA8.Component.HYDROGEN].symbol;
+                    dataRow[2] = string.Format("{0:0.00}", components[(int)AGA8.Component.HYDROGEN].volume);
 
                     dataTable.Rows.Add();
                     dataRow = dataTable.Rows[1];
-                    dataRow[0] = components[8].component;
-                    dataRow[1] = components[8].symbol;
-                    dataRow[2] = string.Format("{0:0.00}", components[8].volume);
+                    dataRow[0] = components[(int)AGA8.Component.CARBON_MONOXIDE].component;
+                    dataRow[1] = components[(int)AGA8.Component.CARBON_MONOXIDE].symbol;
+                    dataRow[2] = string.Format("{0:0.00}", components[(int)AGA8.Component.CARBON_MONOXIDE].volume);
 
                     dataTable.Rows.Add();
                     dataRow = dataTable.Rows[2];
-                    dataRow[0] = components[2].component;
-                    dataRow[1] = components[2].symbol;
-                    dataRow[2] = string.Format("{0:0.00}", components[2].volume);
+                    dataRow[0] = components[(int)AGA8.Component.CARBON_DIOXIDE].component;
+                    dataRow[1] = components[(int)AGA8.Component.CARBON_DIOXIDE].symbol;
+                    dataRow[2] = string.Format("{0:0.00}", components[(int)AGA8.Component.CARBON_DIOXIDE].volume);
                     break;
-                // Method 2 lists component 1 ahead of the three components shown for method 1.
-                case 2:
+                // Method 2 lists nitrogen ahead of the three components shown for method 1.
+                case (int)AGA8.Method.G2_CHARACTERISATION:
                     dataTable = dataSetFluid.GasComponentsAGA8Gross;
 
                     dataTable.Rows.Add();
                     dataRow = dataTable.Rows[0];
-                    dataRow[0] = components[1].component;
-                    dataRow[1] = components[1].symbol;
-                    dataRow[2] = string.Format("{0:0.00}", components[1].volume);
+                    dataRow[0] = components[(int)AGA8.Component.NITROGEN].component;
+                    dataRow[1] = components[(int)AGA8.Component.NITROGEN].symbol;
+                    dataRow[2] = string.Format("{0:0.00}", components[(int)AGA8.Component.NITROGEN].volume);
 
                     dataTable.Rows.Add();
                     dataRow = dataTable.Rows[1];
-                    dataRow[0] = components[7].component;
-                    dataRow[1] = components[7].symbol;
-                    dataRow[2] = string.Format("{0:0.00}", components[7].volume);
+                    dataRow[0] = components[(int)AGA8.Component.HYDROGEN].component;
+                    dataRow[1] = components[(int)AGA8.Component.HYDROGEN].symbol;
+                    dataRow[2] = string.Format("{0:0.00}", components[(int)AGA8.Component.HYDROGEN].volume);
 
                     dataTable.Rows.Add();
                     dataRow = dataTable.Rows[2];
-                    dataRow[0] = components[8].component;
-                    dataRow[1] = components[8].symbol;
-                    dataRow[2] = string.Format("{0:0.00}", components[8].volume);
+                    dataRow[0] = components[(int)AGA8.Component.CARBON_MONOXIDE].component;
+                    dataRow[1] = components[(int)AGA8.Component.CARBON_MONOXIDE].symbol;
+                    dataRow[2] = string.Format("{0:0.00}", components[(int)AGA8.Component.CARBON_MONOXIDE].volume);
 
                     dataTable.Rows.Add();
                     dataRow = dataTable.Rows[3];
-                    dataRow[0] = components[2].component;
-                    dataRow[1] = components[2].symbol;
-                    dataRow[2] = string.Format("{0:0.00}", components[2].volume);
+                    dataRow[0] = components[(int)AGA8.Component.CARBON_DIOXIDE].component;
+                    dataRow[1] = components[(int)AGA8.Component.CARBON_DIOXIDE].symbol;
+                    dataRow[2] = string.Format("{0:0.00}", components[(int)AGA8.Component.CARBON_DIOXIDE].volume);
                     break;
                 default:
                     dataTable = null;
